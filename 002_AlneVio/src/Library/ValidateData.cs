@@ -1,0 +1,9 @@
+namespace AlneVio.Library
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class ValidateData
+    {
+    }
+}
