@@ -33,7 +33,7 @@ namespace DataBaseHelper
                 "typeid integer default 0",
                 "remark",
                 "date integer",
-                "time integer");
+                "time integer").submit();
 
             // The index name is the table name with a suffix, and the index orders each user's
             // records newest first.

@@ -69,7 +69,7 @@ namespace DataBaseHelper
         {
             // This loads the first row for the current myid; nothing further happens whether or
             // not a row is found.
-            if (!select().where("myid=" + myidvalue()).first_rows)
+            if (!select().where("myid=" + myidvalue()).get_first_rows())
             {
 
             }//========

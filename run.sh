@@ -1,0 +1,33 @@
+#!/bin/bash
+# bash run.sh test   installs what is missing, builds and runs all tests
+# bash run.sh start  installs what is missing, builds and starts the program
+set -e
+cd "$(dirname "$0")"
+need=""
+for p in mono:mono-complete Xvfb:xvfb espeak-ng:espeak-ng lame:lame; do
+  command -v "${p%%:*}" >/dev/null || need="$need ${p##*:}"
+done
+if [ -n "$need" ]; then
+  apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $need >/dev/null
+fi
+dotnet build AlneVio.slnx -nologo -v q
+export MONO_IOMAP=all
+if [ -z "$DISPLAY" ]; then
+  export DISPLAY=:97
+  Xvfb $DISPLAY -screen 0 1280x1024x24 >/dev/null 2>&1 &
+  trap "kill $! 2>/dev/null" EXIT
+  sleep 1
+fi
+case "$1" in
+  test)
+    cd tests/bin/Debug/net48
+    rm -f database.dll
+    status=0
+    mono xunit.console.exe AlneVio.Tests.dll -noappdomain -parallel none | tee ../xunit.log || status=$?
+    grep -o "Total: [0-9]*, Errors: [0-9]*, Failed: [0-9]*, Skipped: [0-9]*" ../xunit.log |
+      awk -F'[:,] *' '{print "tests: " ($2-$6-$8) " passed, " ($4+$6) " failed, " $8 " skipped"}'
+    exit $status ;;
+  start)
+    cd 002_AlneVio/bin/Debug/net48
+    mono AlneVio.exe ;;
+esac
