@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using Selnovio.Global4;
 using DataBaseHelper;
-using Microsoft.DirectX.DirectSound;
 using Microsoft.DirectX.AudioVideoPlayback;
 
 namespace AlneVio

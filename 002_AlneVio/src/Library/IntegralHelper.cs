@@ -31,7 +31,7 @@ namespace AlneVio.Library
             IntegralRecordList irl = new IntegralRecordList();
             // Each change is logged as its own row, with income or outlay as the column name and
             // the reason given by typeid.
-            irl.adddt().keyvalue("income", value).keyvalue("myid", appconfig.myid).keyvalue("typeid", typeid);
+            irl.adddt().keyvalue("income", value).keyvalue("myid", appconfig.myid).keyvalue("typeid", (int)typeid);
             irl.append().submit();
             summarizing();
         }
@@ -59,7 +59,7 @@ namespace AlneVio.Library
             }
             ((HttpRequestHelper)appconfig.userobject)["totalintegral"] = Convert.ToString(Convert.ToInt32(((HttpRequestHelper)appconfig.userobject)["totalintegral"]) - value);
             IntegralRecordList irl = new IntegralRecordList();
-            irl.adddt().keyvalue("outlay", value).keyvalue("myid", appconfig.myid).keyvalue("typeid", typeid);
+            irl.adddt().keyvalue("outlay", value).keyvalue("myid", appconfig.myid).keyvalue("typeid", (int)typeid);
             irl.append().submit();
             // Runs after the record is submitted and copies the new cached total into the user
             // table.

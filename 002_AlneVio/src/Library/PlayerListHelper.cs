@@ -295,7 +295,7 @@ namespace AlneVio.Library
 
         public void createPlayerList_Action()
         {
-            createtable().submit();
+            createTable().submit();
 
             totaltime = 0;
             currenttime = 0;

@@ -29,7 +29,7 @@ namespace AlneVio.Library
         {
             // Changes the display only when a row exists for the current myid; otherwise the form
             // keeps its current settings.
-            if (select().where("myid=" + appconfig.myid).first_rows)
+            if (select().where("myid=" + appconfig.myid).get_first_rows())
             {
                 this.form.menuloop.Checked = this["loopread"] == "1";
                 textbox.ForeColor = Color.FromArgb(Convert.ToInt32(this["forecolor"]));

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Diagnostics;
 using System.Text.RegularExpressions;
 using Microsoft.Win32;
-using Microsoft.Office.Interop.Word;
 using AlneVio;
 using Selnovio.Global4;
 using Selnovio.Dal5;

@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using Microsoft.Win32;
-using Microsoft.Office.Interop.Word;
 using Selnovio.Global4;
 using Selnovio.Dal5;
 
