@@ -12,12 +12,18 @@ if [ -n "$need" ]; then
 fi
 dotnet build AlneVio.slnx -nologo -v q
 export MONO_IOMAP=all
+# the speech services' stand-in, reached through http_proxy
+TTS_PORT=${TTS_PORT:-8765}
+python3 stubs/TtsServer/tts_server.py $TTS_PORT >/dev/null 2>&1 &
+pids=$!
+export http_proxy=http://127.0.0.1:$TTS_PORT
 if [ -z "$DISPLAY" ]; then
   export DISPLAY=:97
   Xvfb $DISPLAY -screen 0 1280x1024x24 >/dev/null 2>&1 &
-  trap "kill $! 2>/dev/null" EXIT
-  sleep 1
+  pids="$pids $!"
 fi
+trap "kill $pids 2>/dev/null" EXIT
+sleep 1
 case "$1" in
   test)
     cd tests/bin/Debug/net48

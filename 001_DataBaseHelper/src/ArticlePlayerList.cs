@@ -36,6 +36,7 @@ namespace DataBaseHelper
             Table.Columns.Add("downurl", Type.GetType("System.String"));
             Table.Columns.Add("filename", Type.GetType("System.String"));
             Table.Columns.Add("isdown", Type.GetType("System.Int32"));
+            Table.Columns.Add("state", Type.GetType("System.Int32"));
             Table.Columns.Add("startpoint", Type.GetType("System.Int32"));
             Table.Columns.Add("length", Type.GetType("System.Int32"));
             Table.Columns.Add("size", Type.GetType("System.Int32"));

@@ -164,7 +164,7 @@ namespace AlneVio
 
         public void menuread_Click(object sender, EventArgs e)
         {
-            if (playerlist.Paused && playerlist.player != null)
+            if (playerlist.player != null && playerlist.player.Paused)
             {
                 playerlist.play();
             }

@@ -78,8 +78,30 @@ namespace System.Data.SQLite
         }
     }
 
+    /// <summary>
+    /// The data layer keeps one command across many opens of its connection; statements prepared
+    /// on an earlier, closed handle are dropped before each run.
+    /// </summary>
     public class SQLiteCommand : SqliteCommand
     {
+        void Unprepare()
+        {
+            string text = CommandText;
+            CommandText = "";
+            CommandText = text;
+        }
+
+        public override object ExecuteScalar()
+        {
+            Unprepare();
+            return base.ExecuteScalar();
+        }
+
+        protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
+        {
+            Unprepare();
+            return base.ExecuteDbDataReader(behavior);
+        }
     }
 
     /// <summary>

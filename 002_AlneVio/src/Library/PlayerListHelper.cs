@@ -124,6 +124,7 @@ namespace AlneVio.Library
                 player = null;
             }
 
+            playerTimer.Stop();
             startpoint = 0;
             playindex = 0;
             playerPosition = 0;
@@ -169,6 +170,7 @@ namespace AlneVio.Library
                     {
                         player.CurrentPosition = playerPosition;
                         player.Play();
+                        playerTimer.Start();
                         return;
                     }
 
@@ -191,6 +193,7 @@ namespace AlneVio.Library
 
                         Paused = false;
                         player.Play();
+                        playerTimer.Start();
 
                         playindex++;
                         onplay();
@@ -295,6 +298,11 @@ namespace AlneVio.Library
 
         public void createPlayerList_Action()
         {
+            // A new list replaces the downloads of the previous one, on a client of its own.
+            mp3downhelper.CancelAsync();
+            mp3downhelper = new WebClient();
+            mp3downhelper.DownloadFileCompleted += new AsyncCompletedEventHandler(mp3downhelper_DownloadFileCompleted);
+            mp3downhelper.DownloadProgressChanged += new DownloadProgressChangedEventHandler(mp3downhelper_DownloadProgressChanged);
             createTable().submit();
 
             totaltime = 0;
@@ -478,6 +486,10 @@ namespace AlneVio.Library
         int error_count = 0;
         void mp3downhelper_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
+            if (sender != mp3downhelper)
+            {
+                return;
+            }
             remove();
             // After more than three failed attempts the row is passed over anyway, with state left
             // at "0", so the rest of the downloads keep going.
