@@ -88,7 +88,7 @@ namespace AlneVio.Tests
             string lrc = Path.Combine(Path.GetTempPath(), "alnevio-export.lrc");
             list.exportlrc(lrc);
             string[] lines = File.ReadAllLines(lrc).Where(l => l.StartsWith("[0")).ToArray();
-            long first = (long)Convert.ToDouble(list.Table.Rows[0]["time"]);
+            long first = Convert.ToInt64(list.Table.Rows[0]["time"]);
             Assert.Equal(new[] { "[00:00]One two", "[" + new DateTime(first * 10000000).ToString("mm:ss") + "] Three four" }, lines.Take(2));
             Assert.Equal(3, lines.Length);
 
