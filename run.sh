@@ -23,7 +23,10 @@ if [ -z "$DISPLAY" ]; then
   pids="$pids $!"
 fi
 trap "kill $pids 2>/dev/null" EXIT
-sleep 1
+for i in $(seq 50); do
+  [ -e /tmp/.X11-unix/X${DISPLAY#*:} ] && (exec 3<>/dev/tcp/127.0.0.1/$TTS_PORT) 2>/dev/null && break
+  sleep 0.2
+done
 case "$1" in
   test)
     cd tests/bin/Debug/net48
