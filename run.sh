@@ -32,7 +32,8 @@ case "$1" in
     cd tests/bin/Debug/net48
     rm -f database.dll
     status=0
-    mono xunit.console.exe AlneVio.Tests.dll -noappdomain -parallel none | tee ../xunit.log || status=$?
+    mono xunit.console.exe AlneVio.Tests.dll -noappdomain -parallel none > ../xunit.log 2>&1 || status=$?
+    cat ../xunit.log
     grep -o "Total: [0-9]*, Errors: [0-9]*, Failed: [0-9]*, Skipped: [0-9]*" ../xunit.log |
       awk -F'[:,] *' '{print "tests: " ($2-$6-$8) " passed, " ($4+$6) " failed, " $8 " skipped"}'
     exit $status ;;
