@@ -30,7 +30,7 @@ done
 case "$1" in
   test)
     cd tests/bin/Debug/net48
-    rm -f database.dll
+    rm -rf database.dll mp3
     status=0
     mono xunit.console.exe AlneVio.Tests.dll -noappdomain -parallel none > ../xunit.log 2>&1 || status=$?
     cat ../xunit.log
