@@ -150,11 +150,12 @@ namespace AlneVio
                 loadform.Hide();
             }
             playerlist.play();
-            volumebar_ValueChanged(null, null);
         }
 
         void playerlist_onplay()
         {
+            // 每句都是新的播放器，开始时设音量
+            volumebar_ValueChanged(null, null);
             rtbarticle.Select(playerlist.startpoint, playerlist.length);
             if (miniform != null)
             {
