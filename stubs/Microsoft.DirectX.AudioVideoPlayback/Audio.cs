@@ -65,7 +65,7 @@ namespace Microsoft.DirectX.AudioVideoPlayback
             Paused = false;
             clock.Start();
             Timer ending = null;
-            ending = new Timer(state => Raise(Ending, ending), null, Timeout.Infinite, Timeout.Infinite);
+            ending = new Timer(state => End(ending), null, Timeout.Infinite, Timeout.Infinite);
             Halt();
             timer = ending;
             timer.Change(Remaining(), Timeout.Infinite);
@@ -77,7 +77,7 @@ namespace Microsoft.DirectX.AudioVideoPlayback
             clock.Reset();
             Halt();
             Paused = true;
-            Raise(Pausing, null);
+            Raise(Pausing);
         }
 
         public void Stop()
@@ -86,7 +86,7 @@ namespace Microsoft.DirectX.AudioVideoPlayback
             clock.Reset();
             Halt();
             Paused = false;
-            Raise(Stopping, null);
+            Raise(Stopping);
         }
 
         void Halt()
@@ -98,33 +98,35 @@ namespace Microsoft.DirectX.AudioVideoPlayback
             }
         }
 
-        void Raise(EventHandler handler, Timer from)
+        void End(Timer from)
         {
-            SendOrPostCallback call = state =>
+            SendOrPostCallback end = state =>
             {
                 // An ending from a timer that was stopped or replaced meanwhile is dropped.
-                if (from != null && from != timer)
+                if (from != timer)
                 {
                     return;
                 }
-                if (from != null)
-                {
-                    start = duration;
-                    clock.Reset();
-                    Halt();
-                }
-                if (handler != null)
-                {
-                    handler(this, EventArgs.Empty);
-                }
+                start = duration;
+                clock.Reset();
+                Halt();
+                Raise(Ending);
             };
-            if (from != null && context != null)
+            if (context != null)
             {
-                context.Post(call, null);
+                context.Post(end, null);
             }
             else
             {
-                call(null);
+                end(null);
+            }
+        }
+
+        void Raise(EventHandler handler)
+        {
+            if (handler != null)
+            {
+                handler(this, EventArgs.Empty);
             }
         }
     }
