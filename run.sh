@@ -7,6 +7,8 @@ need=""
 for p in mono:mono-complete Xvfb:xvfb espeak-ng:espeak-ng lame:lame; do
   command -v "${p%%:*}" >/dev/null || need="$need ${p##*:}"
 done
+# a Chinese font, else the labels show as boxes
+[ -n "$(fc-list :lang=zh 2>/dev/null)" ] || need="$need fonts-wqy-microhei"
 if [ -n "$need" ]; then
   apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq $need >/dev/null
 fi

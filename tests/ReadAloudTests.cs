@@ -56,6 +56,7 @@ namespace AlneVio.Tests
             Assert.Equal("你好逗号@0+2|世界句号@3+2", Rows(list));
 
             list.isreadpunctuation = false;
+            form.menuloop.Checked = true;
             form.read("", 0);
             Assert.Empty(list.Table.Rows);
             Assert.Null(list.player);

@@ -149,7 +149,10 @@ namespace AlneVio
             {
                 loadform.Hide();
             }
-            playerlist.play();
+            if (playerlist.totalrows > 0)
+            {
+                playerlist.play();
+            }
         }
 
         void playerlist_onplay()
