@@ -85,6 +85,22 @@ namespace AlneVio.Tests
             Assert.False(db.select().where("myid=901").isexist());
         }
 
+        [Fact]
+        public void AFailedStatementLeavesTheConnectionUsable()
+        {
+            ArticleList db = new ArticleList();
+            Assert.ThrowsAny<Exception>(() => db.submit("update article_list set nosuch=1"));
+            Assert.Equal(1, db.query("select 1 as one").resultcount);
+            Assert.ThrowsAny<Exception>(() => db.query("select nosuch from article_list"));
+            Assert.Equal(1, db.query("select 1 as one").resultcount);
+            Assert.ThrowsAny<Exception>(() => db.get_first_cell("select nosuch from article_list"));
+            Assert.Equal(1, db.query("select 1 as one").resultcount);
+            Assert.False(db.fieldisexits("nosuch"));
+            Assert.Equal(1, db.query("select 1 as one").resultcount);
+            Assert.True(db.fieldisexits("title"));
+            Assert.Equal(1, db.query("select 1 as one").resultcount);
+        }
+
         static ArticleList Rows(int myid, int count)
         {
             ArticleList db = new ArticleList();

@@ -60,6 +60,8 @@ namespace AlneVio.Tests
             form.read("", 0);
             Assert.Empty(list.Table.Rows);
             Assert.Null(list.player);
+            list.play();
+            Assert.Null(list.player);
         }
 
         [Fact]
@@ -89,8 +91,8 @@ namespace AlneVio.Tests
             string lrc = Path.Combine(Path.GetTempPath(), "alnevio-export.lrc");
             list.exportlrc(lrc);
             string[] lines = File.ReadAllLines(lrc).Where(l => l.StartsWith("[0")).ToArray();
-            long first = Convert.ToInt64(list.Table.Rows[0]["time"]);
-            Assert.Equal(new[] { "[00:00]One two", "[" + new DateTime(first * 10000000).ToString("mm:ss") + "] Three four" }, lines.Take(2));
+            long first = (long)(Convert.ToDouble(list.Table.Rows[0]["time"]) * 10000000);
+            Assert.Equal(new[] { "[00:00]One two", "[" + new DateTime(first).ToString("mm:ss") + "] Three four" }, lines.Take(2));
             Assert.Equal(3, lines.Length);
 
             ArticleList article = new ArticleList();
@@ -109,6 +111,25 @@ namespace AlneVio.Tests
             appconfig.article["id"] = null;
             Assert.Equal("1", article.get_first_cell("select playerlistid from article_list where id=" + article.autoid));
             Assert.True(Convert.ToDouble(article.get_first_cell("select playerlistposition from article_list where id=" + article.autoid)) > 0.2);
+        }
+
+        [Fact]
+        public void ClipsThatFailToDownloadAreSkipped()
+        {
+            MainForm form = Form("Google", "英语");
+            PlayerListHelper list = form.playerlist;
+            // a folder where a clip would be saved makes its download fail
+            foreach (string matter in new[] { " Red blue", " Cold warm" })
+            {
+                Directory.CreateDirectory(list.mp3dir + Encrypt.Md532(matter + "enGoogle") + ".mp3");
+            }
+            List<string> read = new List<string>();
+            PlayerListHelper.EventDelegate onplay = list.onplay;
+            list.onplay = delegate { onplay(); read.Add(list.matter); };
+            form.read("Left right. Red blue. Up down. Cold warm.", 0);
+            PumpUntil(() => list.player == null && list.playindex == 0 && read.Count == 2);
+            Assert.Equal(new[] { "Left right", " Up down" }, read);
+            Assert.Equal("1,0,1,0", string.Join(",", list.Table.Rows.Cast<DataRow>().Select(r => r["state"])));
         }
     }
 }

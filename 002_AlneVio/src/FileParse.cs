@@ -90,11 +90,16 @@ namespace AlneVio
         public string pdf()
         {
             PDDocument pdffile = PDDocument.load(_path);
-            PDFTextStripper stripper = new PDFTextStripper();
-            // Extracts the text of every page, in page order, into one string.
-            string content = stripper.getText(pdffile);
-            pdffile.close();
-            return content;
+            try
+            {
+                PDFTextStripper stripper = new PDFTextStripper();
+                // Extracts the text of every page, in page order, into one string.
+                return stripper.getText(pdffile);
+            }
+            finally
+            {
+                pdffile.close();
+            }
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Selnovio.Dal5
 			if (path.LastIndexOf(".xlsx") > 0)
 			{
 				//hdr=yes首行为表头
-				connstr = "Provider=Microsoft.ACE.OLEDB.12.0;Data Source=" + path + ";Extended Properties=Excel 14.0;HDR=YES";
+				connstr = "Provider=Microsoft.ACE.OLEDB.12.0;Data Source=" + path + ";Extended Properties=\"Excel 14.0;HDR=YES\"";
 			}
 
 			conn = new OleDbConnection(connstr);

@@ -32,7 +32,7 @@ namespace Selnovio.Dal5
 			}
 			count *= loop_step;
 			count += 1;
-			int max = count + 4;
+			int max = count + loop_step - 1;
 			if (max > sqlhelper.totalpage)
 			{
 				max = sqlhelper.totalpage;

@@ -230,7 +230,8 @@ namespace Selnovio.Dal5
 			}
 			catch (Exception ex)
 			{
-				throw new Exception(this.sql + "," + ex.Message);
+				conn.Close();
+				throw new Exception(sql + "," + ex.Message);
 			}
 		}
 
@@ -264,6 +265,7 @@ namespace Selnovio.Dal5
 			}
 			catch (Exception ex)
 			{
+				conn.Close();
 				throw new Exception(sql + "," + ex.Message);
 			}
 			return this;
@@ -296,6 +298,7 @@ namespace Selnovio.Dal5
 			}
 			catch (Exception ex)
 			{
+				conn.Close();
 				throw new Exception(sql + "," + ex.Message);
 			}
 		}
@@ -350,7 +353,8 @@ namespace Selnovio.Dal5
 		{
 			get_total_rows();
 			get_page_param();
-			sql = Regex.Replace(sql, @"^select", "select top " + pagesize);
+			//跳页时取到目标页为止，查询后去掉前面的页
+			sql = Regex.Replace(sql, @"^select", "select top " + Math.Max(pagesize, Math.Abs(offset)));
 
 			if (pagemax == 0 && pagemin == 0 && offset == 0)
 			{
@@ -374,7 +378,12 @@ namespace Selnovio.Dal5
 				}
 			}
 
-			query().data_table_sort(sortkey + " desc");
+			query();
+			for (int skip = Math.Abs(offset) - pagesize; skip > 0 && resultcount > 0; skip--, resultcount--)
+			{
+				datatable.Rows.RemoveAt(0);
+			}
+			data_table_sort(sortkey + " desc");
 			if (resultcount > 0)
 			{
 				pagemax = Convert.ToInt64(datatable.Rows[0][sortkey]);
@@ -611,14 +620,17 @@ namespace Selnovio.Dal5
 				cmd.CommandText = "select *,count(*) as fieldisexitscheckfield from " + tablename;
 				cmd.Connection = conn;
 				conn.Open();
-				System.Data.Common.DbDataReader dr = cmd.ExecuteReader();
-				dr.Read();
-				string o = Convert.ToString(dr[field]);
+				using (System.Data.Common.DbDataReader dr = cmd.ExecuteReader())
+				{
+					dr.Read();
+					string o = Convert.ToString(dr[field]);
+				}
 				conn.Close();
 				return true;
 			}
 			catch (Exception)
 			{
+				conn.Close();
 				return false;
 			}
 		}

@@ -69,11 +69,11 @@ namespace AlneVio.Library
             punctuationdict.Add("。", "句号");
             punctuationdict.Add("、", "顿号");
             punctuationdict.Add("；", "分号");
-            punctuationdict.Add("“", "右双引号");
-            punctuationdict.Add("”", "左双引号");
+            punctuationdict.Add("“", "左双引号");
+            punctuationdict.Add("”", "右双引号");
             punctuationdict.Add("：", "冒号");
-            punctuationdict.Add("（", "右括号");
-            punctuationdict.Add("）", "左括号");
+            punctuationdict.Add("（", "左括号");
+            punctuationdict.Add("）", "右括号");
 
 
             addPlayerList_Delegate=new EventDelegate(this.createPlayerList_Action);
@@ -253,13 +253,13 @@ namespace AlneVio.Library
                 // is fetched again.
                 if (File.Exists(this["filename"]) && FileExtend.GetFileSize(this["filename"]) > 0)
                 {
-                    this["isdown"] = "1";
                     this.keyvalue("size",FileExtend.GetFileSize(this["filename"]));//句子文件大小 
                     Mp3File mp3File = new Mp3File(this["filename"]);
                     this.keyvalue("time",mp3File.Audio.Duration) ;//句子发音时间
                     // totaltime only adds sentences whose file already exists when this runs, both
                     // at list creation and after each download completes.
                     this.totaltime += mp3File.Audio.Duration;
+                    this["isdown"] = "1";
                 }
             }
             catch
@@ -400,7 +400,7 @@ namespace AlneVio.Library
                     // Each line is stamped with the running sum of earlier durations. No gap is
                     // added here, unlike startpoint. A row without a time value would make Convert
                     // throw.
-                    elapsed += Convert.ToInt32(row["time"]) * 10000000L;
+                    elapsed += (long)(Convert.ToDouble(row["time"]) * 10000000L);
                 }
             }
             FileExtend.Create(path, lrc);//生成句子字幕

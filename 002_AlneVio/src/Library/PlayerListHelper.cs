@@ -145,11 +145,11 @@ namespace AlneVio.Library
         {
             try
             {
-                // Past the last row: loop restarts from row 0, otherwise playback stops and all
-                // counters reset.
+                // Past the last row: loop restarts from row 0 when a row has its clip, otherwise
+                // playback stops and all counters reset.
                 if (playindex >= totalrows)
                 {
-                    if (loop)
+                    if (loop && Table.Select("state=1").Length > 0)
                     {
                         playindex = 0;
                         play();
@@ -182,7 +182,7 @@ namespace AlneVio.Library
                 length = Convert.ToInt32(dr["length"]);
                 matter = Convert.ToString(dr["matter"]);
                 // Row state: "1" means the file exists and has a duration, "2" means downloading
-                // now, anything else ("0") is skipped.
+                // now, anything else ("0") is skipped and the next row is played.
                 switch (Convert.ToString(dr["state"]))
                 {
                     case "1":
@@ -203,6 +203,7 @@ namespace AlneVio.Library
                         break;
                     default:
                         playindex++;
+                        play();
                         break;
                 }
             }
@@ -266,11 +267,11 @@ namespace AlneVio.Library
             punctuationdict.Add("。", "句号");
             punctuationdict.Add("、", "顿号");
             punctuationdict.Add("；", "分号");
-            punctuationdict.Add("“", "右双引号");
-            punctuationdict.Add("”", "左双引号");
+            punctuationdict.Add("“", "左双引号");
+            punctuationdict.Add("”", "右双引号");
             punctuationdict.Add("：", "冒号");
-            punctuationdict.Add("（", "右括号");
-            punctuationdict.Add("）", "左括号");
+            punctuationdict.Add("（", "左括号");
+            punctuationdict.Add("）", "右括号");
         }
 
         /// <summary>
@@ -455,6 +456,12 @@ namespace AlneVio.Library
             {
                 down_id = 1;
                 ondowncomplete();
+                // Every row is settled now, so playback still waiting after a failed clip goes on.
+                if (downready)
+                {
+                    downready = false;
+                    play();
+                }
                 return;
             }
 
@@ -514,7 +521,8 @@ namespace AlneVio.Library
                 error_count++;
             }
 
-            if (downready)
+            // Only a clip that is ready is played; after a failed attempt play() waits for a later one.
+            if (downready && this["state"] == "1")
             {
                 play();
                 downready = false;
@@ -593,7 +601,7 @@ namespace AlneVio.Library
                     // start times line up with the joined export. Example: clips of 3 s and 4 s
                     // start at 00:00 and 00:03.
                     data += "[" + new DateTime(totaltime).ToString("mm:ss") + "]" + dr["matter"] + "\r\n";
-                    totaltime += (Convert.ToInt64(dr["time"]) * 10000000);
+                    totaltime += (long)(Convert.ToDouble(dr["time"]) * 10000000);
                 }
 
             }

@@ -70,8 +70,12 @@ namespace AlneVio.Library
             mWavFormat = SetWaveFormat();
             //创建音频文件
             CreateWaveFile(strRecSaveFile);
-            //创建捕捉设备
-            CreateCaputerDevice();
+            //创建捕捉设备，没有设备时关闭已打开的文件
+            if (!CreateCaputerDevice())
+            {
+                fsWav.Close();
+                return;
+            }
             //创建保存数据的buffer
             CreateCaptureBuffer();
             //创建buffer通知
@@ -109,9 +113,8 @@ namespace AlneVio.Library
         //创建一个wav文件
         private void CreateWaveFile(string strFileName)
         {
-            // OpenOrCreate does not truncate, so an older, longer file keeps its trailing bytes
-            // past the new data.
-            fsWav = new FileStream(strFileName, FileMode.OpenOrCreate);
+            // Create truncates an older file, so no stale bytes follow the new data.
+            fsWav = new FileStream(strFileName, FileMode.Create);
             mWriter = new BinaryWriter(fsWav);
 
             char[] ChunkRiff = { 'R', 'I', 'F', 'F' };
@@ -167,8 +170,8 @@ namespace AlneVio.Library
             ////其中Description是返回的设备名，DriverGuid是返回一个唯一指定的全局ID
             CaptureDevicesCollection capturedevice = new CaptureDevicesCollection();
             Guid deviceGuid;
-            // Only the first enumerated device is used. With none, capture stays null and the next
-            // step in the constructor fails when it creates the buffer.
+            // Only the first enumerated device is used. With none, capture stays null and the
+            // constructor closes the file and stops there.
             if (capturedevice.Count > 0)
             {
                 deviceGuid = capturedevice[0].DriverGuid;
@@ -210,6 +213,8 @@ namespace AlneVio.Library
             notifyevent = new AutoResetEvent(false);
             //创建线程
             notifythread = new Thread(new ThreadStart(RecoData));
+            // A background thread, so a helper that is never stopped does not keep the process alive.
+            notifythread.IsBackground = true;
             //启动线程
             notifythread.Start();
 
@@ -235,7 +240,11 @@ namespace AlneVio.Library
             {
                 // Waits without a timeout. The loop ends only when stop aborts the thread.
                 notifyevent.WaitOne(-1, true);
-                RecordCapturedData();
+                // stop aborts the thread only outside this lock, so a read is never cut short.
+                lock (this)
+                {
+                    RecordCapturedData();
+                }
             }
         }
 
@@ -267,7 +276,7 @@ namespace AlneVio.Library
                 LockSize += iBufferSize;
             }
             //读取捕获到的数据用于写入WAV格式文件
-            CaptureData = (byte[])capturebuffer.Read(iBufferOffset, typeof(byte), LockFlag.FromWriteCursor, LockSize);
+            CaptureData = (byte[])capturebuffer.Read(iBufferOffset, typeof(byte), LockFlag.None, LockSize);
 
             //写入文件
             mWriter.Write(CaptureData, 0, CaptureData.Length);
@@ -304,9 +313,13 @@ namespace AlneVio.Library
                 notifyevent.Set();
             }
 
-            // This runs after Set, so the worker may still be mid-write when the abort lands; the
-            // final read below picks up anything still left in the buffer.
-            notifythread.Abort(); //会出现线程终止异常
+            // The worker may have been woken by the Set: the abort waits for its read to finish, and
+            // the final read below starts only once the thread has ended.
+            lock (this)
+            {
+                notifythread.Abort(); //会出现线程终止异常
+            }
+            notifythread.Join();
             //这里为了安全，因为后台线程可能没有结束，
             //所以再根据当前的录制状态做一次录制以保证不会丢掉数据
             RecordCapturedData();

@@ -23,7 +23,7 @@ namespace AlneVio.Library
             s = Regex.Replace(Regex.Replace(s, "([\\u4e00-\\u9fa5])[ \u3000]+", "$1"), "\\n\\s+", "\n").Trim();
             // Strips whitespace in front of line breaks.
             s = Regex.Replace(s, "\\s+\\r", "\r");
-            s = Regex.Replace(s, "\\s+\\n", "\n");
+            s = Regex.Replace(s, "[^\\S\\r]+\\n", "\n");
             s = Regex.Replace(s, "\\s+\\r\\n", "\r\n");
 
             return s;
