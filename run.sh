@@ -40,6 +40,6 @@ case "$1" in
       awk -F'[:,] *' '{print "tests: " ($2-$6-$8) " passed, " ($4+$6) " failed, " $8 " skipped"}'
     exit $status ;;
   start)
-    cd 002_AlneVio/bin/Debug/net48
+    cd AlneVio/bin/Debug/net48
     mono AlneVio.exe ;;
 esac
