@@ -34,7 +34,7 @@ namespace AlneVio
 
             contextmenu = new RichTextBoxRightContextMenu(rtbarticle);
             contextmenu.read.Click += delegate { read(rtbarticle.Text, 0); };
-            contextmenu.readstartpiont.Click += delegate { read(rtbarticle.Text.Substring(rtbarticle.SelectionStart), rtbarticle.SelectionStart); };
+            contextmenu.readstartpoint.Click += delegate { read(rtbarticle.Text.Substring(rtbarticle.SelectionStart), rtbarticle.SelectionStart); };
             contextmenu.readselected.Click += delegate { read(rtbarticle.SelectedText, rtbarticle.SelectionStart); };
             contextmenu.zidian.Click += delegate { lookup("http://www.zdic.net/search/?q="); };
             contextmenu.cidian.Click += delegate { lookup("http://dict.youdao.com/search?q="); };

@@ -41,7 +41,7 @@ namespace AlneVio
         {
             this.Opacity = 0.5;
             _miniform.pnltoolbar.Visible = true;
-            _miniform.ticktollbar.Stop();
+            _miniform.ticktoolbar.Stop();
         }
 
         private void MiniPlayerBgForm_MouseLeave(object sender, EventArgs e)

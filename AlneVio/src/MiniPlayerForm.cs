@@ -10,7 +10,7 @@ namespace AlneVio
     {
         public Label txtmatter;
         public Panel pnltoolbar;
-        public Timer ticktollbar;
+        public Timer ticktoolbar;
         Button btnread;
         Button btnstop;
         Button btnback;
@@ -28,12 +28,12 @@ namespace AlneVio
         /// </summary>
         public void settoolbar()
         {
-            ticktollbar.Start();
+            ticktoolbar.Start();
         }
 
-        void ticktollbar_Tick(object sender, EventArgs e)
+        void ticktoolbar_Tick(object sender, EventArgs e)
         {
-            ticktollbar.Stop();
+            ticktoolbar.Stop();
             pnltoolbar.Visible = false;
         }
 
@@ -65,7 +65,7 @@ namespace AlneVio
         {
             txtmatter = new Label();
             pnltoolbar = new Panel();
-            ticktollbar = new Timer();
+            ticktoolbar = new Timer();
             btnread = new Button();
             btnstop = new Button();
             btnback = new Button();
@@ -89,8 +89,8 @@ namespace AlneVio
             txtmatter.Dock = DockStyle.Bottom;
             txtmatter.Height = 50;
             txtmatter.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
-            ticktollbar.Interval = 3000;
-            ticktollbar.Tick += new EventHandler(ticktollbar_Tick);
+            ticktoolbar.Interval = 3000;
+            ticktoolbar.Tick += new EventHandler(ticktoolbar_Tick);
             ClientSize = new System.Drawing.Size(500, 80);
             Controls.Add(pnltoolbar);
             Controls.Add(txtmatter);

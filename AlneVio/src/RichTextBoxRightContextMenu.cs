@@ -18,7 +18,7 @@ namespace AlneVio
         private ToolStripMenuItem redo = new ToolStripMenuItem();
         public ToolStripMenuItem read = new ToolStripMenuItem();
         public ToolStripMenuItem readselected = new ToolStripMenuItem();
-        public ToolStripMenuItem readstartpiont = new ToolStripMenuItem();
+        public ToolStripMenuItem readstartpoint = new ToolStripMenuItem();
         public ToolStripMenuItem zidian = new ToolStripMenuItem();
         public ToolStripMenuItem cidian = new ToolStripMenuItem();
         public ToolStripMenuItem search = new ToolStripMenuItem();
@@ -79,8 +79,8 @@ namespace AlneVio
             this.Items.Add(read);
             read.ShortcutKeys = Keys.R | Keys.Alt;
 
-            readstartpiont.Text = "从当前位置朗读";
-            this.Items.Add(readstartpiont);
+            readstartpoint.Text = "从当前位置朗读";
+            this.Items.Add(readstartpoint);
 
             readselected.Text = "朗读选中的内容";
             this.Items.Add(readselected);
@@ -108,8 +108,7 @@ namespace AlneVio
             paste.Text = "粘贴";
             this.Items.Add(paste);
             paste.ShortcutKeys = Keys.V | Keys.Control;
-            // The handler named pause_Click performs the paste.
-            paste.Click += new EventHandler(pause_Click);
+            paste.Click += new EventHandler(paste_Click);
 
             undo.Text = "撤销";
             this.Items.Add(undo);
@@ -149,7 +148,7 @@ namespace AlneVio
         {
             textbox.Undo();
         }
-        public void pause_Click(object sender, EventArgs e)
+        public void paste_Click(object sender, EventArgs e)
         {
             // Checked again at click time because the clipboard may have changed since the menu
             // opened.

@@ -284,8 +284,8 @@ namespace AlneVio.Library
             DateTime currenttime = new DateTime(playertime);
             // totaltime is in seconds; multiplying by 10,000,000 turns it into ticks, so 75.5 s
             // becomes 00:01:15.
-            DateTime ttotaltime = new DateTime((long)(totaltime * 1000 * 1000 * 10));
-            playprogress = currenttime.ToString("HH:mm:ss") + "/" + ttotaltime.ToString("HH:mm:ss");
+            DateTime total = new DateTime((long)(totaltime * 1000 * 1000 * 10));
+            playprogress = currenttime.ToString("HH:mm:ss") + "/" + total.ToString("HH:mm:ss");
 
             ontimer();
         }
@@ -311,12 +311,12 @@ namespace AlneVio.Library
 
             // Sentence delimiters, inserted into a regex character class; the default set is used
             // for any language not listed below.
-            string chinesepunctuation = "?!.:,";
+            string cutword = "?!.:,";
 
             switch (tts.lang)
             {
                 case "ar":
-                    chinesepunctuation = "؟!.:،";
+                    cutword = "؟!.:،";
                     break;
                 case "zh%2dcn":
                 case "zh-cn":
@@ -324,18 +324,18 @@ namespace AlneVio.Library
                 case "zh-tw":
                 case "zh-chs":
                 case "zh-cht":
-                    chinesepunctuation = "？，；！。、：";
+                    cutword = "？，；！。、：";
                     break;
                 case "th":
-                    chinesepunctuation = "!:";
+                    cutword = "!:";
                     break;
                 case "tr":
-                    chinesepunctuation = " ?!.:,";
+                    cutword = " ?!.:,";
                     break;
                 case "ja":
                 case "jap":
                 case "ja%2djp":
-                    chinesepunctuation = "？!。:";
+                    cutword = "？!。:";
                     break;
             }
 
@@ -349,7 +349,7 @@ namespace AlneVio.Library
             {
                 // Consecutive delimiters give empty strings; those add no row and only advance
                 // startpoint by one.
-                string[] sentences = Regex.Split(paragraph, "[" + chinesepunctuation + "]");
+                string[] sentences = Regex.Split(paragraph, "[" + cutword + "]");
                 string[] sentences2 = null;
                 
                 // The second split runs on text with spoken names in front of punctuation. It
@@ -358,7 +358,7 @@ namespace AlneVio.Library
                 if (isreadpunctuation)
                 {
                     string matter = Regex.Replace(paragraph, "[" + punctuationdata + "]", new MatchEvaluator(punctuationRead));
-                    sentences2 = Regex.Split(matter, "[" + chinesepunctuation + "]");
+                    sentences2 = Regex.Split(matter, "[" + cutword + "]");
                 }
                 int s = 0;
                 foreach (string sentence in sentences)

@@ -55,13 +55,13 @@ namespace AlneVio.Library
         public RecordHelper()
         {
             // With no path, records into tmp.wav under the startup folder.
-            this.RecordHelper2(appconfig.root+"tmp.wav");
+            this.Initialize(appconfig.root+"tmp.wav");
         }
         public RecordHelper(string SavePath)
         {
-            this.RecordHelper2(SavePath);
+            this.Initialize(SavePath);
         }
-        private void RecordHelper2(string SavePath)
+        private void Initialize(string SavePath)
         {
             // The order matters: the header needs mWavFormat, the buffer needs both the format and
             // the capture device, and the notifications need the buffer.
@@ -71,7 +71,7 @@ namespace AlneVio.Library
             //创建音频文件
             CreateWaveFile(strRecSaveFile);
             //创建捕捉设备，没有设备时关闭已打开的文件
-            if (!CreateCaputerDevice())
+            if (!CreateCaptureDevice())
             {
                 fsWav.Close();
                 return;
@@ -164,7 +164,7 @@ namespace AlneVio.Library
         }
 
         //创建捕捉设备
-        private bool CreateCaputerDevice()
+        private bool CreateCaptureDevice()
         {
             ////从设备类对象中取得采集设备类对象经音频采集设备枚举，为应用程序指定音频采集设备该返回类对象是一个集合CaptureDeviceCollection类，
             ////其中Description是返回的设备名，DriverGuid是返回一个唯一指定的全局ID

@@ -30,8 +30,8 @@ namespace AlneVio.Tts
         /// </summary>
         public override string url()
         {
-            WebClient wc1 = new WebClient();
-            return wc1.DownloadString(new Uri("http://vrserver5.linguatec.net/Server/vrwebpremium2.pl?sndspeed=150&sndgender=W&customerid=YOUR_CUSTOMER_ID&sndvolume=100&exclelementsname=&sndtype=1&readcontent=text&userid=YOUR_USER_ID&sndquality=4&srctext=" + HttpUtility.UrlEncode(matter, Encoding.UTF8) + "&genvisems=1&usetags=0&lang=" + lang + "&srccharset=utf8&srctype=html&simpleparse=0&readelementsclass=&exclelementsclass=&sndpitch=100&readelementsname="));
+            WebClient wc = new WebClient();
+            return wc.DownloadString(new Uri("http://vrserver5.linguatec.net/Server/vrwebpremium2.pl?sndspeed=150&sndgender=W&customerid=YOUR_CUSTOMER_ID&sndvolume=100&exclelementsname=&sndtype=1&readcontent=text&userid=YOUR_USER_ID&sndquality=4&srctext=" + HttpUtility.UrlEncode(matter, Encoding.UTF8) + "&genvisems=1&usetags=0&lang=" + lang + "&srccharset=utf8&srctype=html&simpleparse=0&readelementsclass=&exclelementsclass=&sndpitch=100&readelementsname="));
         }
     }
 }
