@@ -27,7 +27,6 @@ namespace AlneVio
         /// </summary>
         public string parse()
         {
-            Path.GetExtension(_path);
             switch (Path.GetExtension(_path).ToLower())
             {
                 case ".txt":
@@ -64,18 +63,6 @@ namespace AlneVio
             object fileName = _path;
             object missing = Missing.Value;
             object readOnly = Missing.Value;
-            object isVisible = Missing.Value;
-            object falseObject =  Missing.Value;
-            object missObject =  Missing.Value;
-            object fileFormatObject = Missing.Value;
-            object encodingObject =Missing.Value;
-            object writeResPasswordDocObject =  Missing.Value;
-            object ignoreWriteResPasswordDocObject =  Missing.Value;
-            object addToMruObject =  Missing.Value;
-            object fileConverterObject =  Missing.Value;
-            object confirmConversionsObject =  Missing.Value;
-            object repairObject =  Missing.Value;
-            object openAndRepairObject =  Missing.Value;
             // Only the file name is passed. Every other argument is Missing.Value, so Word uses
             // its own default for it.
             document = documents.Open(ref fileName, ref missing, ref readOnly, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing);

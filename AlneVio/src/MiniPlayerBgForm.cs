@@ -55,7 +55,7 @@ namespace AlneVio
             // Mouse capture is released before the message is sent, since the form would otherwise
             // still hold the mouse.
             Win32Api.ReleaseCapture();           
-            Win32Api.SendMessage((IntPtr)(this.Handle), 274, 61458, 0);
+            Win32Api.SendMessage(this.Handle, 274, 61458, 0);
         }
 
 

@@ -120,8 +120,7 @@ namespace Selnovio.Dal5
 			List<string> val = new List<string>();
 			foreach (string f in fieldlist)
 			{
-				bool b = string.IsNullOrEmpty(Convert.ToString(dict[f]));
-				if (b)
+				if (string.IsNullOrEmpty(Convert.ToString(dict[f])))
 				{
 					continue;
 				}
@@ -141,8 +140,7 @@ namespace Selnovio.Dal5
 			List<string> update_string = new List<string>();
 			foreach (string f in fieldlist)
 			{
-				bool b = string.IsNullOrEmpty(Convert.ToString(dict[f]));
-				if (b)
+				if (string.IsNullOrEmpty(Convert.ToString(dict[f])))
 				{
 					continue;
 				}
@@ -165,7 +163,7 @@ namespace Selnovio.Dal5
 
 		public bool isexist(string sql)
 		{
-			return string.IsNullOrEmpty(get_first_cell(sql)) ? false : true;
+			return !string.IsNullOrEmpty(get_first_cell(sql));
 		}
 		public bool isexist()
 		{

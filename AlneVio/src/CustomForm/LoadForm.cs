@@ -47,9 +47,9 @@ namespace AlneVio.CustomForm
             // Controls are centred on the full window height, then raised 15; at height 80 the
             // 32-high icon gets y=9.
             loadingico.Location = new System.Drawing.Point(loadingico.Location.X,
-                Convert.ToInt32((Height - loadingico.Height)/2) - 15);
+                (Height - loadingico.Height)/2 - 15);
             loadlabel.Location = new System.Drawing.Point(loadlabel.Location.X,
-                Convert.ToInt32((Height - loadlabel.Height)/2) - 15);
+                (Height - loadlabel.Height)/2 - 15);
             Focus();
         }
 

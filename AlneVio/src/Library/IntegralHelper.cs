@@ -27,7 +27,7 @@ namespace AlneVio.Library
         public static void income(int value,TypeID typeid)
         {
             
-            ((HttpRequestHelper)appconfig.userobject)["totalintegral"]= Convert.ToString(Convert.ToInt32(((HttpRequestHelper)appconfig.userobject)["totalintegral"])+value);
+            appconfig.userobject["totalintegral"]= Convert.ToString(Convert.ToInt32(appconfig.userobject["totalintegral"])+value);
             IntegralRecordList irl = new IntegralRecordList();
             // Each change is logged as its own row, with income or outlay as the column name and
             // the reason given by typeid.
@@ -45,8 +45,8 @@ namespace AlneVio.Library
            
             // Compares the cached balance with the cost before anything is changed, so a refused
             // payment writes no record and leaves the stored total untouched.
-            if(Convert.ToInt32(((HttpRequestHelper)appconfig.userobject)["totalintegral"])<value){
-                if(System.Windows.Forms.MessageBox.Show("您可用积分【"+((HttpRequestHelper)appconfig.userobject)["totalintegral"]+"】积分，不能完成本次【"+value+"】积分的要求，请通过做任务来获取积分")==System.Windows.Forms.DialogResult.OK){
+            if(Convert.ToInt32(appconfig.userobject["totalintegral"])<value){
+                if(System.Windows.Forms.MessageBox.Show("您可用积分【"+appconfig.userobject["totalintegral"]+"】积分，不能完成本次【"+value+"】积分的要求，请通过做任务来获取积分")==System.Windows.Forms.DialogResult.OK){
                     
                                     ClickLinkTaskForm clicklinktaskform = new ClickLinkTaskForm();
                                     clicklinktaskform.Show();
@@ -57,7 +57,7 @@ namespace AlneVio.Library
                 // opens on OK.
                 return false;
             }
-            ((HttpRequestHelper)appconfig.userobject)["totalintegral"] = Convert.ToString(Convert.ToInt32(((HttpRequestHelper)appconfig.userobject)["totalintegral"]) - value);
+            appconfig.userobject["totalintegral"] = Convert.ToString(Convert.ToInt32(appconfig.userobject["totalintegral"]) - value);
             IntegralRecordList irl = new IntegralRecordList();
             irl.adddt().keyvalue("outlay", value).keyvalue("myid", appconfig.myid).keyvalue("typeid", (int)typeid);
             irl.append().submit();
@@ -72,7 +72,7 @@ namespace AlneVio.Library
         private static void summarizing()
         {
             UserList ul = new UserList();
-            ul.keyvalue("totalintegral", ((HttpRequestHelper)appconfig.userobject)["totalintegral"]);
+            ul.keyvalue("totalintegral", appconfig.userobject["totalintegral"]);
             // The filter is built by joining myid into the text, so myid decides which user row is
             // changed.
             ul.update().where("myid=" + appconfig.myid).submit();

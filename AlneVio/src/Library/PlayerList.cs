@@ -147,13 +147,9 @@ namespace AlneVio.Library
 
             totalrows = 0;
             down_count = 0;
-            play_count = 0;
-            totalrows = 0;
 
-            string p = "";
             foreach (string paragraph in paragraphs)// 遍历 比如"新华社北京3月5日电 中国人民解放军是中国共产党缔造和领导的人民军队，是中国特色社会主义的坚强柱石，是保卫国家安全和发展利益的核心力量。近日，新华社记者采访了全军代表团战士、代表和代表团工作人员，请他们用通俗的话语讲讲对军队特性和使命任务的理解。"
             {
-                p += paragraph;//记录当前播放文章
                 string[] sentences = Regex.Split(paragraph, "[" + cutword + "]");//将每一行按标点助词进行拆分
                 string[] punctuationsentences = null;
                 if (isreadpunctuation)//如果读标点符号
@@ -193,7 +189,6 @@ namespace AlneVio.Library
 
                     j++;
                 }
-                p = "\n";//重置
 
                 oncreateprogress();
                 curpage++;//句子进度条
@@ -388,7 +383,7 @@ namespace AlneVio.Library
             // totaltime is in seconds. Multiplying by 10,000,000 turns it into DateTime ticks, so
             // 75 seconds shows as "01:15". Times of an hour or more wrap, because only mm:ss is
             // shown.
-            string lrc = "[ti:" + Path.GetFileNameWithoutExtension(path) + "]\r\n[ar:Easy全文朗读]\r\n[al:]\r\n[by:www.speech-app.example]\r\n[t_time:(" + new DateTime((long)totaltime * 10000000L).ToString("mm:ss") + ")]\r\n";
+            string lrc = "[ti:" + Path.GetFileNameWithoutExtension(path) + "]\r\n[ar:Easy全文朗读]\r\n[al:]\r\n[by:www.speech-app.example]\r\n[t_time:(" + new DateTime((long)totaltime * TimeSpan.TicksPerSecond).ToString("mm:ss") + ")]\r\n";
 
             for (int i = 0; i < totalrows; i++)
             {
@@ -400,7 +395,7 @@ namespace AlneVio.Library
                     // Each line is stamped with the running sum of earlier durations. No gap is
                     // added here, unlike startpoint. A row without a time value would make Convert
                     // throw.
-                    elapsed += (long)(Convert.ToDouble(row["time"]) * 10000000L);
+                    elapsed += (long)(Convert.ToDouble(row["time"]) * TimeSpan.TicksPerSecond);
                 }
             }
             FileExtend.Create(path, lrc);//生成句子字幕

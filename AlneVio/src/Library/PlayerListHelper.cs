@@ -284,7 +284,7 @@ namespace AlneVio.Library
             DateTime currenttime = new DateTime(playertime);
             // totaltime is in seconds; multiplying by 10,000,000 turns it into ticks, so 75.5 s
             // becomes 00:01:15.
-            DateTime total = new DateTime((long)(totaltime * 1000 * 1000 * 10));
+            DateTime total = new DateTime((long)(totaltime * TimeSpan.TicksPerSecond));
             playprogress = currenttime.ToString("HH:mm:ss") + "/" + total.ToString("HH:mm:ss");
 
             ontimer();
@@ -588,7 +588,7 @@ namespace AlneVio.Library
             // Local offset in ticks, separate from the field this.totaltime, which is in seconds.
             long totaltime = 0;
 
-            string data = "[ti:" + title + "]\r\n[ar:Easy全文朗读]\r\n[al:]\r\n[by:www.voice-books.example]\r\n[t_time:(" + new DateTime((long)this.totaltime * 10000000L).ToString("mm:ss") + ")]\r\n";
+            string data = "[ti:" + title + "]\r\n[ar:Easy全文朗读]\r\n[al:]\r\n[by:www.voice-books.example]\r\n[t_time:(" + new DateTime((long)this.totaltime * TimeSpan.TicksPerSecond).ToString("mm:ss") + ")]\r\n";
 
             for (int i = 0; i < totalrows; i++)
             {
@@ -601,7 +601,7 @@ namespace AlneVio.Library
                     // start times line up with the joined export. Example: clips of 3 s and 4 s
                     // start at 00:00 and 00:03.
                     data += "[" + new DateTime(totaltime).ToString("mm:ss") + "]" + dr["matter"] + "\r\n";
-                    totaltime += (long)(Convert.ToDouble(dr["time"]) * 10000000);
+                    totaltime += (long)(Convert.ToDouble(dr["time"]) * TimeSpan.TicksPerSecond);
                 }
 
             }

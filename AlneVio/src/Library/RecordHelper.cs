@@ -223,7 +223,7 @@ namespace AlneVio.Library
             for (int count = 0; count < iNotifyNum; count++)
             {
                 //通知点数据以及通知间隔时间
-                bufferpositionnotify[count].Offset = iNotifySize + count * iNotifySize - 1; ;
+                bufferpositionnotify[count].Offset = iNotifySize + count * iNotifySize - 1;
                 // Every point shares one AutoResetEvent, so signals that arrive close together can
                 // merge; each wake reads everything captured since iBufferOffset.
                 bufferpositionnotify[count].EventNotifyHandle = notifyevent.SafeWaitHandle.DangerousGetHandle();
