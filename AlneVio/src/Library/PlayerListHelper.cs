@@ -350,7 +350,7 @@ namespace AlneVio.Library
                 // Consecutive delimiters give empty strings; those add no row and only advance
                 // startpoint by one.
                 string[] sentences = Regex.Split(paragraph, "[" + cutword + "]");
-                string[] sentences2 = null;
+                string[] punctuationsentences = null;
                 
                 // The second split runs on text with spoken names in front of punctuation. It
                 // lines up with the first by index only because each name goes before its mark,
@@ -358,7 +358,7 @@ namespace AlneVio.Library
                 if (isreadpunctuation)
                 {
                     string matter = Regex.Replace(paragraph, "[" + punctuationdata + "]", new MatchEvaluator(punctuationRead));
-                    sentences2 = Regex.Split(matter, "[" + cutword + "]");
+                    punctuationsentences = Regex.Split(matter, "[" + cutword + "]");
                 }
                 int s = 0;
                 foreach (string sentence in sentences)
@@ -368,7 +368,7 @@ namespace AlneVio.Library
                         length = sentence.Length;
                         if (isreadpunctuation)
                         {
-                            this["matter"] = sentences2[s];
+                            this["matter"] = punctuationsentences[s];
                         }
                         else
                         {
